@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace WindToolsService.Common
 {
-    public class SerialPortsFactory
+    public class SerialPortsFactory : ISerialPortFactory
     {
         private ILog _logger;
 

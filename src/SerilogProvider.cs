@@ -6,6 +6,7 @@
 #region Using Directives
 
 using Common.Logging;
+using Common.Logging.Serilog;
 
 using Common.Tools;
 
@@ -35,6 +36,15 @@ namespace WindToolsService.Common
         private const int maxFileSizeLinux = 1048576;
         // amount of files that will be managed afterwards, all other files will be deleted
         private const int maxFileCountLinux = 5;
+
+        private SerilogProvider()
+        {
+            Log.Logger = new LoggerConfiguration()
+                .MinimumLevel.ControlledBy(LevelSwitch)
+                .WriteTo.File(Path.Combine(FilePaths.LOG_FILES_PATH, "log.txt"), fileSizeLimitBytes: maxFileSizeLinux, rollOnFileSizeLimit: true, retainedFileCountLimit: maxFileCountLinux)
+                .CreateLogger();
+            LogManager.Adapter = new SerilogLoggerFactoryAdapter();
+        }
 
         public static SerilogProvider Instance
         {

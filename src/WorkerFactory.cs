@@ -39,7 +39,7 @@ namespace WindToolsService.Common
         public ApplicationConfiguration AppConfig { get { return _appConfig; } set
             {
                 _appConfig = value;
-                _parameterManager.GetSetEngine.AppConfig = _appConfig;
+                GetParameterManager().GetSetEngine.AppConfig = _appConfig;
                 _deviceIndexer.UpdateIndexNameMaps(_appConfig.DeviceMaps, _deviceConnectionManager.ConnectedDevices.ToList());
                 bool tcpPolled = _appConfig.ExpectedTcpDevices != null;
                 _deviceConnectionManager.UpdateManagedDevices(tcpPolled, null, _appConfig.ExpectedTcpDevices, null, null);
