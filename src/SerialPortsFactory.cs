@@ -29,8 +29,9 @@ namespace WindToolsService.Common
             List<string> foundPorts = new List<string>();
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PnPEntity");
-                foreach (var device in searcher.Get())
+                using ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PnPEntity");
+                using ManagementObjectCollection devices = searcher.Get();
+                foreach (var device in devices)
                 {
                     try
                     {
@@ -57,6 +58,10 @@ namespace WindToolsService.Common
                     catch (NullReferenceException e)
                     {
                         _logger?.Trace("serial port null " + e.Message);
+                    }
+                    finally
+                    {
+                        device.Dispose();
                     }
                 }
             }
