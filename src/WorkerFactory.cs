@@ -99,7 +99,6 @@ namespace WindToolsService.Common
         {
             if (_bulkOperationsManager == null)
             {
-                var deviceConnectionManager = GetDeviceConnectionManager();
                 _bulkOperationsManager = new BulkOperationsManager(GetDeviceIndexer(), GetReprogrammer(), GetFileOperationService(), GetParameterManager(), GetLogProvider());
             }
             return _bulkOperationsManager;
