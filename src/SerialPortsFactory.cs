@@ -10,7 +10,7 @@ namespace WindToolsService.Common
     {
         private ILog _logger;
 
-        public SerialPortsFactory(global::Common.Tools.ILogProvider logProvider)
+        public SerialPortsFactory(ILogProvider logProvider)
         {
             _logger = logProvider.GetLogger<SerialPortsFactory>();
         }
@@ -45,8 +45,8 @@ namespace WindToolsService.Common
                         {
                             if (caption.Contains("(COM"))
                             {
-                                var rgp = new Regex($@".*{Regex.Escape("(")}(COM.*){Regex.Escape(")")}.*");
-                                var matchCollection = rgp.Matches(caption);
+                                var regex = new Regex($@".*{Regex.Escape("(")}(COM.*){Regex.Escape(")")}.*");
+                                var matchCollection = regex.Matches(caption);
                                 if (matchCollection.Count > 0 && matchCollection[0].Groups.Count > 0)
                                 {
                                     var name = matchCollection[0].Groups[1].Value;
