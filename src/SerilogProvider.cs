@@ -64,10 +64,7 @@ namespace WindToolsService.Common
             {
                 if (levelSwitch == null)
                 {
-                    levelSwitch = new LoggingLevelSwitch(LogEventLevel.Information);
-                    // This overrides the Information level passed above, so the switch starts at
-                    // Debug.
-                    levelSwitch.MinimumLevel = LogEventLevel.Debug;
+                    levelSwitch = new LoggingLevelSwitch(LogEventLevel.Debug);
                 }
 
                 return levelSwitch;
